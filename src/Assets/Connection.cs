@@ -118,7 +118,7 @@ public class Connection : IXmlSerializable, IUnityObject {
 	public static void UpdateCurrentRoutes() {
 		currentRoutes = new Dictionary<Region, List<Region>[]>();
 		foreach (Region r in GameState.Instance.Regions) {
-			currentRoutes[r] = CreateRoutes(r, GameState.Instance.Period == Periods.canal 
+			currentRoutes[r] = CreateRoutes(r, GameState.Instance.Period == Periods.Canal 
 				? ConnectionTypes.Channel
 				: ConnectionTypes.Rail, true);
 		}

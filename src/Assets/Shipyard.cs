@@ -45,7 +45,7 @@ public class Shipyard: Building
 	public override bool CanBuildInPeriod (Periods period)
 	{
 		//The tech level 2 shipyard cannot be built in canal periods:
-		if (period == Periods.canal && techLvl > 1) {
+		if (period == Periods.Canal && techLvl > 1) {
 			return false;
 		} else {
 			return base.CanBuildInPeriod (period);

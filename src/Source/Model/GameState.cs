@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BrassInternals {
+	/// <summary>
+	/// The whole state of a game: the board, the players, the period, the turn, the markets and the deck.
+	/// It is read and written with XmlSerializer; the board data file is a game state without players.
+	/// </summary>
+	[Serializable]
+	public class GameState {
+		/// <summary>
+		/// Spaces of the coal and of the iron market track.
+		/// </summary>
+		public const int MarketSize = 8;
+
+		int actions;
+		int coalDemand;
+		int ironDemand;
+
+		public GameState() {
+			Instance = this;
+			Connection.allConnections = new List<Connection>();
+			Players = new Player[0];
+			Deck = new List<Card>();
+			ActionsExecuted = new List<Action>();
+		}
+
+		public static GameState Instance { get; private set; }
+
+		/// <summary>
+		/// Read before the regions: the owners of buildings and connections are found among them.
+		/// </summary>
+		public Player[] Players { get; set; }
+
+		public Region[] Regions { get; set; }
+
+		/// <summary>
+		/// Connections add themselves to the list of all connections as they are read (Connection.ReadXml).
+		/// </summary>
+		public Connection[] Connections {
+			get {
+				return Connection.allConnections.ToArray();
+			}
+			set {
+			}
+		}
+
+		public int Seed { get; set; }
+
+		public Periods Period { get; set; }
+
+		/// <summary>
+		/// The round of the period, from 0.
+		/// </summary>
+		public int GameTurn { get; set; }
+
+		/// <summary>
+		/// Indices into Players in the order they play this round.
+		/// </summary>
+		public int[] TurnOrder { get; set; }
+
+		/// <summary>
+		/// Position in TurnOrder of the player whose turn it is.
+		/// </summary>
+		public int TurnOrderPosition { get; set; }
+
+		/// <summary>
+		/// Actions left to the current player this turn.
+		/// </summary>
+		public int Actions {
+			get {
+				return actions;
+			}
+			set {
+				bool changed = actions != value;
+				actions = value;
+				if (changed) {
+					GameStateEvents.OnActionsChanged();
+				}
+			}
+		}
+
+		[XmlIgnore]
+		public List<Action> ActionsExecuted { get; private set; }
+
+		/// <summary>
+		/// The type of the complex action under way (develop twice, two rail links, a chain of sales, a bankruptcy sale), or null.
+		/// </summary>
+		[XmlIgnore]
+		public Type ComplexActionInProgress { get; set; }
+
+		/// <summary>
+		/// Empty spaces of the coal market track.
+		/// </summary>
+		public int CoalDemand {
+			get {
+				return coalDemand;
+			}
+			set {
+				int demand = Math.Max(0, Math.Min(value, MarketSize));
+				int amount = demand - coalDemand;
+				coalDemand = demand;
+				if (amount != 0) {
+					GameStateEvents.OnCoalDemandChanged(amount);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Empty spaces of the iron market track.
+		/// </summary>
+		public int IronDemand {
+			get {
+				return ironDemand;
+			}
+			set {
+				int demand = Math.Max(0, Math.Min(value, MarketSize));
+				int amount = demand - ironDemand;
+				ironDemand = demand;
+				if (amount != 0) {
+					GameStateEvents.OnIronDemandChanged(amount);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Price of the next coal cube bought from the market.
+		/// </summary>
+		public int CoalPrice {
+			get {
+				return coalDemand / 2 + 1;
+			}
+		}
+
+		/// <summary>
+		/// Price of the next iron cube bought from the market.
+		/// </summary>
+		public int IronPrice {
+			get {
+				return ironDemand / 2 + 1;
+			}
+		}
+
+		/// <summary>
+		/// The cards still to be dealt; the next card is the first.
+		/// </summary>
+		public List<Card> Deck { get; set; }
+
+		public Region GetRegion(string name) {
+			foreach (Region r in Regions) {
+				if (r.Name == name) {
+					return r;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Any card, building, building slot or region by its UnityID; "null" gives null.
+		/// </summary>
+		public static IUnityObject FindObject(string unityId) {
+			if (unityId == null || unityId == "null") {
+				return null;
+			}
+			return (IUnityObject)GameLogic.GetCard(unityId)
+				?? (IUnityObject)GameLogic.GetBuilding(unityId)
+				?? (IUnityObject)GameLogic.GetBuildingSlot(unityId)
+				?? Instance.GetRegion(unityId);
+		}
+	}
+}
