@@ -98,6 +98,9 @@ namespace BrassInternals {
 		static void StartPlayerTurn() {
 			GameState gs = GameState.Instance;
 			gs.Actions = gs.Period == Periods.Canal && gs.GameTurn == 0 ? 1 : 2;
+			if (CurrentPlayer().Cash < 0 && GetBuildingsOwnedBy(CurrentPlayer()).Count > 0) {
+				gs.ComplexActionInProgress = typeof(BankrupcySellBuildingAction);
+			}
 			GameStateEvents.OnPlayerTurnStart(CurrentPlayer());
 		}
 
