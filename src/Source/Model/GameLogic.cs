@@ -34,6 +34,8 @@ namespace BrassInternals {
 			{ typeof(Shipyard), new[] { 1, 2, 2 } }
 		};
 
+		static readonly int[] distantMarketChanges = { 0, 0, -1, -1, -1, -2, -2, -2, -3, -3, -4, -4 };
+
 		public static GameType TypeOfGame { get; set; }
 
 		/// <summary>
@@ -59,6 +61,7 @@ namespace BrassInternals {
 			foreach (Player p in gs.Players) {
 				DealCards(p);
 			}
+			CreateDistantMarket();
 			StartPlayerTurn();
 		}
 
@@ -205,14 +208,28 @@ namespace BrassInternals {
 					? (Card)new RegionCard(towns[kind], instance)
 					: new BuildingCard(IndustryTypes[kind - towns.Count], instance));
 			}
-			Random random = new Random(gs.Seed + (int)gs.Period);
-			for (int i = deck.Count - 1; i > 0; i--) {
-				int j = random.Next(i + 1);
-				Card c = deck[i];
-				deck[i] = deck[j];
-				deck[j] = c;
-			}
+			Shuffle(deck, new Random(gs.Seed + (int)gs.Period));
 			gs.Deck = deck;
+		}
+
+		/// <summary>
+		/// The distant market's pile of cards, shuffled with the game's seed, and its marker at the start of the track.
+		/// </summary>
+		static void CreateDistantMarket() {
+			GameState gs = GameState.Instance;
+			List<DistantMarketCard> cards = distantMarketChanges.Select(change => new DistantMarketCard(change)).ToList();
+			Shuffle(cards, new Random(gs.Seed));
+			gs.DistantMarketCards = cards;
+			gs.DistantMarketPosition = 0;
+		}
+
+		static void Shuffle<T>(List<T> list, Random random) {
+			for (int i = list.Count - 1; i > 0; i--) {
+				int j = random.Next(i + 1);
+				T item = list[i];
+				list[i] = list[j];
+				list[j] = item;
+			}
 		}
 
 		/// <summary>

@@ -14,6 +14,11 @@ namespace BrassInternals {
 		/// </summary>
 		public const int MarketSize = 8;
 
+		/// <summary>
+		/// Spaces of the distant cotton market track; the income bonus of a position is DistantMarketSize - 1 - position.
+		/// </summary>
+		public const int DistantMarketSize = 4;
+
 		int actions;
 		int coalDemand;
 		int ironDemand;
@@ -23,6 +28,7 @@ namespace BrassInternals {
 			Connection.allConnections = new List<Connection>();
 			Players = new Player[0];
 			Deck = new List<Card>();
+			DistantMarketCards = new List<DistantMarketCard>();
 			ActionsExecuted = new List<Action>();
 		}
 
@@ -146,6 +152,17 @@ namespace BrassInternals {
 		/// The cards still to be dealt; the next card is the first.
 		/// </summary>
 		public List<Card> Deck { get; set; }
+
+		/// <summary>
+		/// The distant market cards still to be drawn; the next card is the first.
+		/// </summary>
+		public List<DistantMarketCard> DistantMarketCards { get; set; }
+
+		/// <summary>
+		/// Position of the cotton demand marker on the distant market track, from 0 (bonus 3); a card moves it
+		/// -change spaces towards the lower bonuses; past the track's end the distant market is closed.
+		/// </summary>
+		public int DistantMarketPosition { get; set; }
 
 		public Region GetRegion(string name) {
 			foreach (Region r in Regions) {
