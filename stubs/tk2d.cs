@@ -1,0 +1,199 @@
+// Stand-in for 2D Toolkit (the tk2d... types), the game's sprite, text and UI library: components
+// that hold their values and raise their events. There is no art here: a sprite is only its name,
+// and bounds come plainly from a text's length and a sprite's scale.
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The platform of the loaded art ("1x", "2x", "4x").
+/// </summary>
+public static class tk2dSystem
+{
+	public static string CurrentPlatform { get; set; } = "1x";
+}
+
+/// <summary>
+/// A sprite: its colour and the name of its image.
+/// </summary>
+public class tk2dBaseSprite : MonoBehaviour
+{
+	public Color color = new Color(1, 1, 1, 1);
+	[SerializeField]
+	private string _spriteName;
+
+	/// <summary>
+	/// The name of the image last set.
+	/// </summary>
+	public string spriteName
+	{
+		get
+		{
+			return this._spriteName;
+		}
+	}
+
+	public void SetSprite(string spriteName)
+	{
+		this._spriteName = spriteName;
+	}
+
+	/// <summary>
+	/// A blank image of one unit square, scaled by the object's scale.
+	/// </summary>
+	public Bounds GetBounds()
+	{
+		return new Bounds(this.transform.localScale);
+	}
+}
+
+public class tk2dSprite : tk2dBaseSprite
+{
+}
+
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+}
+
+/// <summary>
+/// A text: its string, colour and scale.
+/// </summary>
+public class tk2dTextMesh : MonoBehaviour
+{
+	/// <summary>
+	/// Width of a character and height of a line at scale one, in world units.
+	/// </summary>
+	const float CharWidth = 50f;
+	const float LineHeight = 80f;
+
+	public string text = "";
+	public Color color = new Color(1, 1, 1, 1);
+	public Vector3 scale = Vector3.one;
+
+	/// <summary>
+	/// The sheet of the text's key in the game's strings.
+	/// </summary>
+	public string textKeySheet;
+
+	/// <summary>
+	/// Builds the mesh of the changes: nothing to build here, where there is no mesh.
+	/// </summary>
+	public void Commit()
+	{
+	}
+
+	/// <summary>
+	/// The longest line's characters times CharWidth wide, the lines times LineHeight high, scaled.
+	/// </summary>
+	public Bounds GetEstimatedMeshBoundsForString(string str)
+	{
+		string[] lines = (str ?? "").Split('\n');
+		int longest = 0;
+		foreach (string line in lines)
+		{
+			longest = Math.Max(longest, line.Length);
+		}
+		return new Bounds(new Vector3(longest * CharWidth * this.scale.x, lines.Length * LineHeight * this.scale.y, 0));
+	}
+}
+
+/// <summary>
+/// A touchable item: its events are raised by SimulateClick, SimulateHoverOver and SimulateHoverOut,
+/// as a touch would. A click also sends SendMessageOnClickMethodName to sendMessageTarget, as the
+/// scene wires buttons to their handlers.
+/// </summary>
+public class tk2dUIItem : MonoBehaviour
+{
+	public GameObject sendMessageTarget;
+	public string SendMessageOnClickMethodName = "";
+
+	public event Action<tk2dUIItem> OnClickUIItem;
+	public event Action<tk2dUIItem> OnHoverOverUIItem;
+	public event Action<tk2dUIItem> OnHoverOutUIItem;
+
+	public void SimulateClick()
+	{
+		if (this.OnClickUIItem != null)
+		{
+			this.OnClickUIItem(this);
+		}
+		if (this.sendMessageTarget != null && this.SendMessageOnClickMethodName != "")
+		{
+			this.sendMessageTarget.SendMessage(this.SendMessageOnClickMethodName);
+		}
+	}
+
+	public void SimulateHoverOver()
+	{
+		if (this.OnHoverOverUIItem != null)
+		{
+			this.OnHoverOverUIItem(this);
+		}
+	}
+
+	public void SimulateHoverOut()
+	{
+		if (this.OnHoverOutUIItem != null)
+		{
+			this.OnHoverOutUIItem(this);
+		}
+	}
+}
+
+/// <summary>
+/// A scrolled area: Value is the scroll share, 0 (top) to 1 (bottom).
+/// </summary>
+public class tk2dUIScrollableArea : MonoBehaviour
+{
+	[SerializeField]
+	private float _value;
+
+	public float Value
+	{
+		get
+		{
+			return this._value;
+		}
+		set
+		{
+			this._value = Math.Clamp(value, 0f, 1f);
+		}
+	}
+}
+
+/// <summary>
+/// A scroll bar: Value is the thumb's share, 0 to 1.
+/// </summary>
+public class tk2dUIScrollbar : MonoBehaviour
+{
+	[SerializeField]
+	private float _value;
+
+	public float Value
+	{
+		get
+		{
+			return this._value;
+		}
+		set
+		{
+			this._value = Math.Clamp(value, 0f, 1f);
+		}
+	}
+}
+
+/// <summary>
+/// An edit box: its text and the hint shown while it is empty.
+/// </summary>
+public class tk2dUITextInput : MonoBehaviour
+{
+	public string Text = "";
+	public string emptyDisplayText = "";
+}
+
+/// <summary>
+/// An on/off switch.
+/// </summary>
+public class tk2dUIToggleControl : MonoBehaviour
+{
+	public bool IsOn;
+}
