@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace BrassInternals {
@@ -39,6 +40,19 @@ public abstract class Building : IUnityObject
 		this.needsIron = needsIron;
 		this.owner = owner;
 		this.instance = instance;
+	}
+
+	/// <summary>
+	/// The XML form of the owner: its Color, found on read among the players of GameState.Instance.
+	/// </summary>
+	[XmlElement("owner")]
+	public string OwnerColor {
+		get {
+			return owner != null ? owner.Color : null;
+		}
+		set {
+			owner = GameState.Instance.Players.FirstOrDefault(p => p.Color == value);
+		}
 	}
 
 	protected string getUnityIDSuffix() {

@@ -17,6 +17,19 @@ public class BuildingCard : Card {
 	[XmlIgnore]
 	public Type BuildingType { get; internal set; }
 
+	/// <summary>
+	/// The XML form of BuildingType: the name of the type, in the namespace BrassInternals.
+	/// </summary>
+	[XmlElement("BuildingType")]
+	public string BuildingTypeName {
+		get {
+			return BuildingType.Name;
+		}
+		set {
+			BuildingType = Type.GetType("BrassInternals." + value);
+		}
+	}
+
 	public override string UnityID {
 		get {
 			if (unityID == null) {

@@ -14,8 +14,38 @@ public class RegionCard : Card {
 		TargetRegion = r;
 	}
 
+	Region targetRegion;
+	string targetRegionName;
+
+	/// <summary>
+	/// A card read from XML finds its region by name when first asked: the cards in the players' hands
+	/// are read before the regions.
+	/// </summary>
 	[XmlIgnore]
-	public Region TargetRegion { get; internal set; }
+	public Region TargetRegion {
+		get {
+			if (targetRegion == null && targetRegionName != null) {
+				targetRegion = GameState.Instance.GetRegion(targetRegionName);
+			}
+			return targetRegion;
+		}
+		internal set {
+			targetRegion = value;
+		}
+	}
+
+	/// <summary>
+	/// The XML form of TargetRegion: the region's name.
+	/// </summary>
+	[XmlElement("TargetRegion")]
+	public string TargetRegionName {
+		get {
+			return TargetRegion.Name;
+		}
+		set {
+			targetRegionName = value;
+		}
+	}
 
 	public override string UnityID {
 		get {

@@ -46,7 +46,6 @@ namespace BrassInternals {
 			using (StreamReader reader = new StreamReader(Path.Combine(AppContext.BaseDirectory, BoardFileName))) {
 				gs = (GameState)new XmlSerializer(typeof(GameState)).Deserialize(reader);
 			}
-			InitBoard();
 			gs.Seed = seed;
 			gs.Players = new Player[numberOfPlayers];
 			gs.TurnOrder = new int[numberOfPlayers];
@@ -56,7 +55,6 @@ namespace BrassInternals {
 			}
 			gs.Period = Periods.Canal;
 			TypeOfGame = GameType.LOCAL_GAME;
-			Connection.InitRoutes();
 			CreateDeck();
 			foreach (Player p in gs.Players) {
 				DealCards(p);

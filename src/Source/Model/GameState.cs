@@ -22,6 +22,7 @@ namespace BrassInternals {
 		int actions;
 		int coalDemand;
 		int ironDemand;
+		Region[] regions;
 
 		public GameState() {
 			Instance = this;
@@ -39,22 +40,41 @@ namespace BrassInternals {
 		/// </summary>
 		public Player[] Players { get; set; }
 
-		public Region[] Regions { get; set; }
+		/// <summary>
+		/// Once read, the building slots are given their regions and UnityIDs.
+		/// </summary>
+		public Region[] Regions {
+			get {
+				return regions;
+			}
+			set {
+				regions = value;
+				GameLogic.InitBoard();
+			}
+		}
 
 		/// <summary>
-		/// Connections add themselves to the list of all connections as they are read (Connection.ReadXml).
+		/// Read before the connections: the current routes are those of the period.
+		/// </summary>
+		public Periods Period { get; set; }
+
+		/// <summary>
+		/// Connections add themselves to the list of all connections as they are read (Connection.ReadXml);
+		/// once they are read, the routes are made.
 		/// </summary>
 		public Connection[] Connections {
 			get {
 				return Connection.allConnections.ToArray();
 			}
 			set {
+				Connection.InitRoutes();
+				if (Period == Periods.Rail) {
+					Connection.UpdateCurrentRoutes();
+				}
 			}
 		}
 
 		public int Seed { get; set; }
-
-		public Periods Period { get; set; }
 
 		/// <summary>
 		/// The round of the period, from 0.
@@ -95,6 +115,19 @@ namespace BrassInternals {
 		/// </summary>
 		[XmlIgnore]
 		public Type ComplexActionInProgress { get; set; }
+
+		/// <summary>
+		/// The XML form of ComplexActionInProgress: the name of the type, in the namespace BrassInternals.
+		/// </summary>
+		[XmlElement("ComplexActionInProgress")]
+		public string ComplexActionInProgressName {
+			get {
+				return ComplexActionInProgress != null ? ComplexActionInProgress.Name : null;
+			}
+			set {
+				ComplexActionInProgress = Type.GetType("BrassInternals." + value);
+			}
+		}
 
 		/// <summary>
 		/// Empty spaces of the coal market track.

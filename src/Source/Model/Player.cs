@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace BrassInternals {
@@ -135,6 +136,24 @@ namespace BrassInternals {
 		public Stack<Building> ports;
 		[XmlIgnore]
 		public Stack<Building> shipyards;
+
+		/// <summary>
+		/// The XML form of the tile stacks: the tiles of each stack from its top.
+		/// </summary>
+		public Building[] Tiles {
+			get {
+				return GameLogic.IndustryTypes.SelectMany(t => GetStack(t)).ToArray();
+			}
+			set {
+				foreach (Type t in GameLogic.IndustryTypes) {
+					GetStack(t).Clear();
+				}
+				for (int i = value.Length - 1; i >= 0; i--) {
+					value[i].owner = this;
+					GetStack(value[i].GetType()).Push(value[i]);
+				}
+			}
+		}
 
 		public Stack<Building> GetStack(Type buildingType) {
 			if (buildingType == typeof(CottonMill)) return cottonMills;
