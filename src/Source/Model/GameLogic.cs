@@ -39,6 +39,11 @@ namespace BrassInternals {
 		public static GameType TypeOfGame { get; set; }
 
 		/// <summary>
+		/// The server's game being played in a network game.
+		/// </summary>
+		public static OnlineGame OnlineGame { get; set; }
+
+		/// <summary>
 		/// Starts a game: reads the board, creates the players, the deck and the hands, and starts the first turn.
 		/// </summary>
 		public static void StartGame(int numberOfPlayers, int seed) {
@@ -321,6 +326,13 @@ namespace BrassInternals {
 			case 3: return 9;
 			default: return 8;
 			}
+		}
+
+		/// <summary>
+		/// The network player of a player: the network game's players sit in the order of the game's players.
+		/// </summary>
+		public static BrassNetworkPlayer GetBrassNetworkPlayer(BrassNetworkPlayer[] players, Player player) {
+			return players[Array.IndexOf(GameState.Instance.Players, player)];
 		}
 
 		public static Player[] GetPlayersInWinningOrder() {

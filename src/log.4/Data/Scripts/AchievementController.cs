@@ -238,7 +238,7 @@ namespace DalraRel
 			if (action.GetPlayer().ConnectionTokens == 0)
 			{
 				// Player just built all its links, advance achievements
-				if (GameState.Instance.Period == Periods.Channel)
+				if (GameState.Instance.Period == Periods.Canal)
 				{
 					AdvanceBuildAllCanals();
 				}

@@ -8,7 +8,7 @@ namespace DalraRel
 		public ConnectActionChecklist(bool isActionStartedFromBoard)
 		{
 			ActionName = Language.Get("ACTION_NAME_BUILD_CONNECTION", "Game");
-			if (GameState.Instance.Period.Equals(Periods.Channel))
+			if (GameState.Instance.Period.Equals(Periods.Canal))
 			{
 				Steps = new ActionChecklistStep[]
 				{
@@ -75,7 +75,7 @@ namespace DalraRel
 
 		public override bool IsEndActionNeeded()
 		{
-			if (GameState.Instance.Period.Equals(Periods.Channel))
+			if (GameState.Instance.Period.Equals(Periods.Canal))
 			{
 				return false;
 			}
