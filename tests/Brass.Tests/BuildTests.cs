@@ -8,38 +8,8 @@ namespace Brass.Tests
 {
 	public class BuildTests : IDisposable
 	{
-		class Recorder : GameStateObserver
-		{
-			public List<string> Log = new List<string>();
-			public override void PlayerCashChanged(Player p, int amount) { }
-			public override void PlayerCashSpentChanged(Player p, int amount) { }
-			public override void PlayerIncomeTrackPositionChanged(Player p, int amount) { }
-			public override void PlayerVPChanged(Player p, int amount) { }
-			public override void PlayerVPCashChanged(Player p, int amount) { }
-			public override void PlayerVPIndustryChanged(Player p, int amount, Building source) { }
-			public override void PlayerVPConnectionChanged(Player p, int amount, Connection source) { }
-			public override void PlayerBankrupt(Player p) { }
-			public override void ActionStarted(BrassInternals.Action action) { }
-			public override void ActionFinished(BrassInternals.Action action) { }
-			public override void ActionsChanged() { }
-			public override void PlayerTurnStart(Player p) { }
-			public override void PlayerTurnEnd(Player p, int numberOfCardsDealt) { }
-			public override void GameTurnEnd() { }
-			public override void GamePeriodEnd() { }
-			public override void CoalDemandChanged(int amount) { }
-			public override void CoalTransported(ICoalSource s, BuildingSlot d, int amount, int cash) { Log.Add("Coal " + amount + " " + cash + " " + d?.GetRegion()); }
-			public override void IronDemandChanged(int amount) { }
-			public override void IronTransported(IIronSource s, BuildingSlot d, int amount, int cash) { Log.Add("Iron " + amount + " " + cash); }
-			public override void CottonDemandChanged(int amount) { }
-			public override void CardPlayed(Card c) { }
-			public override void BuildingFlipped(Building b) { }
-			public override void BuildingBuilt(Building b, BuildingSlot slot) { Log.Add("Built " + b); }
-			public override void BuildingRetired(Building b, BuildingSlot slot) { Log.Add("Retired " + b); }
-			public override void ConnectionBuilt(Connection c) { }
-			public override void ConnectionRetired(Connection c) { }
-		}
 
-		readonly Recorder rec = new Recorder();
+		readonly RecordingObserver rec = new RecordingObserver();
 		GameState gs;
 		Player p, other;
 
@@ -89,7 +59,7 @@ namespace Brass.Tests
 			Assert.Equal(11, p.cottonMills.Count);
 			Assert.Same(mill, Slot("Bolton", 0).Building);
 			Assert.Same(p, mill.owner);
-			Assert.Contains("Built " + mill, rec.Log);
+			Assert.Contains("BuildingBuilt " + mill + " " + Slot("Bolton", 0), rec.Log);
 		}
 
 		[Fact]
@@ -114,7 +84,7 @@ namespace Brass.Tests
 			Assert.False(Build(Town("Bury"), mine, Slot("Bury", 1)));
 			Assert.True(Build(Town("Bolton"), mine, Slot("Bolton", 1)));
 			Assert.Same(mine, Slot("Bolton", 1).Building);
-			Assert.Contains("Retired " + old, rec.Log);
+			Assert.Contains("BuildingRetired " + old + " " + Slot("Bolton", 1), rec.Log);
 		}
 
 		[Fact]
@@ -170,7 +140,7 @@ namespace Brass.Tests
 			Assert.Equal(30 - 5 + 4, p.Cash);
 			Assert.Equal(1, gs.CoalDemand);
 			Assert.True(mine.flipped);
-			Assert.Contains("Coal 2 4 Yorkshire", rec.Log);
+			Assert.Contains("CoalTransported " + mine + " " + Slot("Yorkshire", 0) + " 2 4", rec.Log);
 			p = other;
 			Assert.True(Build(Town("Blackburn"), p.GetTopBuilding(typeof(CoalMine)), Slot("Blackburn", 2)));
 			Assert.Equal(1, gs.CoalDemand);
@@ -187,7 +157,7 @@ namespace Brass.Tests
 			Assert.Equal(0, gs.IronDemand);
 			Assert.Equal(1, works.AvailableIron);
 			Assert.False(works.flipped);
-			Assert.Contains("Iron 3 5", rec.Log);
+			Assert.Contains("IronTransported " + works + "  3 5", rec.Log);
 		}
 
 		[Fact]

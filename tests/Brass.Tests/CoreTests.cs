@@ -90,7 +90,7 @@ namespace Brass.Tests
 			Player red = gs.Players[0], yellow = gs.Players[1];
 			red.IncomeTrackPosition = 14;
 			yellow.IncomeTrackPosition = 8;
-			EventCounter events = new EventCounter();
+			RecordingObserver events = new RecordingObserver();
 			GameStateEvents.AddObserver(events);
 			try
 			{
@@ -106,9 +106,9 @@ namespace Brass.Tests
 				{
 					Pass();
 				}
-				Assert.Equal(20, events.TurnEnds);
-				Assert.Equal(10, events.RoundEnds);
-				Assert.Equal(1, events.PeriodEnds);
+				Assert.Equal(20, events.Log.Count(e => e.StartsWith("PlayerTurnEnd")));
+				Assert.Equal(10, events.Log.Count(e => e.StartsWith("GameTurnEnd")));
+				Assert.Equal(1, events.Log.Count(e => e.StartsWith("GamePeriodEnd")));
 				Assert.All(gs.Players, p => Assert.Equal(8, p.Cards.Count));
 
 				while (gs.Period == Periods.Rail)
@@ -116,8 +116,8 @@ namespace Brass.Tests
 					Pass();
 				}
 				Assert.Equal(Periods.Endgame, gs.Period);
-				Assert.Equal(20, events.RoundEnds);
-				Assert.Equal(2, events.PeriodEnds);
+				Assert.Equal(20, events.Log.Count(e => e.StartsWith("GameTurnEnd")));
+				Assert.Equal(2, events.Log.Count(e => e.StartsWith("GamePeriodEnd")));
 				Assert.Equal(32 + 19 * 2, red.Cash);
 				Assert.Equal((32 + 19 * 2) / 10, red.VP);
 				Assert.All(gs.Players, p => Assert.Empty(p.Cards));
@@ -157,37 +157,6 @@ namespace Brass.Tests
 		{
 			Player p = GameLogic.CurrentPlayer();
 			Assert.True(new PassAction(p.Cards[0], p).Execute());
-		}
-
-		class EventCounter : GameStateObserver
-		{
-			public int TurnEnds, RoundEnds, PeriodEnds;
-			public override void PlayerTurnEnd(Player p, int numberOfCardsDealt) { TurnEnds++; }
-			public override void GameTurnEnd() { RoundEnds++; }
-			public override void GamePeriodEnd() { PeriodEnds++; }
-			public override void PlayerCashChanged(Player p, int amount) { }
-			public override void PlayerCashSpentChanged(Player p, int amount) { }
-			public override void PlayerIncomeTrackPositionChanged(Player p, int amount) { }
-			public override void PlayerVPChanged(Player p, int amount) { }
-			public override void PlayerVPCashChanged(Player p, int amount) { }
-			public override void PlayerVPIndustryChanged(Player p, int amount, Building source) { }
-			public override void PlayerVPConnectionChanged(Player p, int amount, Connection source) { }
-			public override void PlayerBankrupt(Player p) { }
-			public override void ActionStarted(Action action) { }
-			public override void ActionFinished(Action action) { }
-			public override void ActionsChanged() { }
-			public override void PlayerTurnStart(Player p) { }
-			public override void CoalDemandChanged(int amount) { }
-			public override void CoalTransported(ICoalSource source, BuildingSlot destination, int amount, int cashEarned) { }
-			public override void IronDemandChanged(int amount) { }
-			public override void IronTransported(IIronSource source, BuildingSlot destination, int amount, int cashEarned) { }
-			public override void CottonDemandChanged(int amount) { }
-			public override void CardPlayed(Card c) { }
-			public override void BuildingFlipped(Building b) { }
-			public override void BuildingBuilt(Building b, BuildingSlot slot) { }
-			public override void BuildingRetired(Building b, BuildingSlot slot) { }
-			public override void ConnectionBuilt(Connection c) { }
-			public override void ConnectionRetired(Connection c) { }
 		}
 	}
 }

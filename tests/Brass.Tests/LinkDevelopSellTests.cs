@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BrassInternals;
 using Xunit;
 
@@ -158,7 +159,7 @@ namespace Brass.Tests
 		[Fact]
 		public void DistantMarketSaleMovesDemandAndFailsPastTheEnd()
 		{
-			Recorder recorder = new Recorder();
+			RecordingObserver recorder = new RecordingObserver();
 			GameStateEvents.AddObserver(recorder);
 			Assert.Equal(12, gs.DistantMarketCards.Count);
 			gs.DistantMarketCards = new List<DistantMarketCard> { new DistantMarketCard(-1), new DistantMarketCard(-3) };
@@ -171,7 +172,7 @@ namespace Brass.Tests
 			Assert.Equal(17, p.IncomeTrackPosition);
 			Assert.False(Sell(null, second, yorkshire, true));
 			GameStateEvents.RemoveObserver(recorder);
-			Assert.Equal(new[] { -1, -3 }, recorder.Changes);
+			Assert.Equal(new[] { "CottonDemandChanged -1", "CottonDemandChanged -3" }, recorder.Log.Where(e => e.StartsWith("CottonDemand")));
 			Assert.False(second.flipped);
 			Assert.Equal(17, p.IncomeTrackPosition);
 			Assert.Null(gs.ComplexActionInProgress);
@@ -197,35 +198,5 @@ namespace Brass.Tests
 			Assert.Null(gs.ComplexActionInProgress);
 		}
 
-		class Recorder : GameStateObserver
-		{
-			public List<int> Changes = new List<int>();
-			public override void CottonDemandChanged(int amount) { Changes.Add(amount); }
-			public override void PlayerCashChanged(Player p, int a) { }
-			public override void PlayerCashSpentChanged(Player p, int a) { }
-			public override void PlayerIncomeTrackPositionChanged(Player p, int a) { }
-			public override void PlayerVPChanged(Player p, int a) { }
-			public override void PlayerVPCashChanged(Player p, int a) { }
-			public override void PlayerVPIndustryChanged(Player p, int a, Building s) { }
-			public override void PlayerVPConnectionChanged(Player p, int a, Connection s) { }
-			public override void PlayerBankrupt(Player p) { }
-			public override void ActionStarted(BrassInternals.Action a) { }
-			public override void ActionFinished(BrassInternals.Action a) { }
-			public override void ActionsChanged() { }
-			public override void PlayerTurnStart(Player p) { }
-			public override void PlayerTurnEnd(Player p, int n) { }
-			public override void GameTurnEnd() { }
-			public override void GamePeriodEnd() { }
-			public override void CoalDemandChanged(int a) { }
-			public override void CoalTransported(ICoalSource s, BuildingSlot d, int a, int c) { }
-			public override void IronDemandChanged(int a) { }
-			public override void IronTransported(IIronSource s, BuildingSlot d, int a, int c) { }
-			public override void CardPlayed(Card c) { }
-			public override void BuildingFlipped(Building b) { }
-			public override void BuildingBuilt(Building b, BuildingSlot s) { }
-			public override void BuildingRetired(Building b, BuildingSlot s) { }
-			public override void ConnectionBuilt(Connection c) { }
-			public override void ConnectionRetired(Connection c) { }
-		}
 	}
 }
