@@ -48,8 +48,16 @@ namespace BrassInternals {
 		/// </summary>
 		public static void StartGame(int numberOfPlayers, int seed) {
 			GameState gs;
-			using (StreamReader reader = new StreamReader(Path.Combine(AppContext.BaseDirectory, BoardFileName))) {
-				gs = (GameState)new XmlSerializer(typeof(GameState)).Deserialize(reader);
+			// The board's own buildings (the border ports) are read, not built: no observer hears of them.
+			GameStateObserver[] observers = GameStateEvents.RemoveAllObservers();
+			try {
+				using (StreamReader reader = new StreamReader(Path.Combine(AppContext.BaseDirectory, BoardFileName))) {
+					gs = (GameState)new XmlSerializer(typeof(GameState)).Deserialize(reader);
+				}
+			} finally {
+				foreach (GameStateObserver observer in observers) {
+					GameStateEvents.AddObserver(observer);
+				}
 			}
 			gs.Seed = seed;
 			gs.Players = new Player[numberOfPlayers];

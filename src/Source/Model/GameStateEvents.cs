@@ -24,6 +24,15 @@ namespace BrassInternals {
 			observers.Remove(observer);
 		}
 
+		/// <summary>
+		/// Unregisters every observer; returns them, to be registered again.
+		/// </summary>
+		internal static GameStateObserver[] RemoveAllObservers() {
+			GameStateObserver[] removed = observers.ToArray();
+			observers.Clear();
+			return removed;
+		}
+
 		public static void OnPlayerCashChanged(Player p, int amount) {
 			foreach (GameStateObserver o in observers.ToArray()) {
 				o.PlayerCashChanged(p, amount);

@@ -213,7 +213,7 @@ namespace DalraRel
 		}
 		
 		
-		public void ShowPopup(string login, string password, Action onComplete)
+		public void ShowPopup(string login, string password, System.Action onComplete)
 		{
 			EmailEditBox.emptyDisplayText = Language.Get("EMAIL", "MainMenu");
 			EmailEditBox.Text = string.Empty;

@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Linq;
+using Brass.Host;
+using BrassInternals;
+using DalraRel;
+using UnityEngine;
+using Xunit;
+using static DalraRel.MainMenuState;
+using static DalraRel.MainMenuTrigger;
+
+namespace Brass.Tests
+{
+	/// <summary>
+	/// The main menu in the host example's scene, clicked as the host does.
+	/// </summary>
+	public class MainMenuTests : IDisposable
+	{
+		const string NoGamesText = "Popup/OnlinePlayerGamesListPlaceholder/OnlinePlayerGameList/GameList/NoGamesText";
+
+		readonly MainMenuHost host;
+
+		public MainMenuTests()
+		{
+			EngineLoop.Clear();
+			BrassBackend.Instance.Clear();
+			this.host = new MainMenuHost();
+			this.host.Run(1f);
+		}
+
+		public void Dispose()
+		{
+			this.host.Dispose();
+			EngineLoop.Clear();
+		}
+
+		[Fact]
+		public void HostReachesTheMainMenuThroughSplashAndBackgroundAnimation()
+		{
+			StringWriter output = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Assert.Equal(0, Program.Main(new string[0]));
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+
+			Assert.Contains("from 'MainMenuStart' to 'SplashScreen'", output.ToString());
+			Assert.Contains("from 'SplashScreen' to 'BackgroundAnimation'", output.ToString());
+			Assert.Contains("from 'BackgroundAnimation' to 'MainMenu'", output.ToString());
+			Assert.Contains("State: MainMenu", output.ToString());
+		}
+
+		[Fact]
+		public void EachStateShowsItsViewAndCreditsScrollUntilTouched()
+		{
+			MainMenuHost h = this.host;
+			Click(HelpAndTutorialMenuClicked, HelpAndTutorialMenu, h.HelpAndTutorialView);
+			Click(RulebookMenuClicked, RulebookMenu, h.RulebookView);
+			Click(BackClicked, HelpAndTutorialMenu, h.HelpAndTutorialView);
+			Click(BackClicked, MainMenu);
+			Click(OfflineGameClicked, OfflineGameMenu);
+			Click(TutorialMenuClicked, HelpAndTutorialMenu, h.HelpAndTutorialView);
+			Click(BackClicked, OfflineGameMenu);
+			Click(NewOfflineGameClicked, NewOfflineGameCreateMenu);
+			Assert.Equal(4, GameState.Instance.Players.Length);
+			Assert.Equal(GameLogic.GameType.LOCAL_GAME, GameLogic.TypeOfGame);
+			Click(BackClicked, OfflineGameMenu);
+			Click(BackClicked, MainMenu);
+			Click(SettingsMenuClicked, SettingsMenu, h.SettingsView);
+			Click(BackClicked, MainMenu);
+			Click(OnlineGameClicked, LoginMenu, h.LoginView);
+			Click(BackClicked, MainMenu);
+
+			tk2dUIScrollableArea credits = h.CreditsView.gameObject.GetComponentInChildren<tk2dUIScrollableArea>();
+			Click(CreditsMenuClicked, CreditsMenu, h.CreditsView);
+			Assert.Equal(0f, credits.Value);
+			h.Run(0.5f);
+			float scrolled = credits.Value;
+			Assert.True(scrolled > 0f);
+			h.CreditsView.ContentDownClick();
+			h.Run(0.5f);
+			Assert.Equal(scrolled, credits.Value);
+
+			Click(BackClicked, MainMenu);
+			Click(BackClicked, ExitGameMenu);
+			Assert.True(EngineLoop.QuitRequested);
+		}
+
+		[Fact]
+		public void NewEmailLogsInAndWrongPasswordStaysOnTheLogin()
+		{
+			LogIn("ann@example.com", "secret");
+			Assert.Equal(PlayerOnlineGamesMenu, this.host.Presenter.State);
+			Assert.Equal(new GenericPopupController[] { this.host.OnlineGameView }, this.host.ShownViews);
+			Assert.Equal("ann", Text(this.host.OnlineGameView.gameObject, "Popup/PlayerInfo/PlayerName"));
+			Assert.Equal("Won 0, lost 0, withdrawn 0", Text(this.host.OnlineGameView.gameObject, "Popup/PlayerInfo/PlayerGames"));
+
+			Click(BackClicked, MainMenu);
+			LogIn("ann@example.com", "wrong");
+			Assert.Equal(LoginMenu, this.host.Presenter.State);
+			Assert.Equal(new GenericPopupController[] { this.host.LoginView }, this.host.ShownViews);
+			Assert.Null(BrassBackend.Instance.LoggedPlayerInfo);
+		}
+
+		[Fact]
+		public void GamesAreListedCreatedJoinedAndLeft()
+		{
+			GameObject view = this.host.OnlineGameView.gameObject;
+			ButtonDisableComponent leaveButton = view.GetComponentInChildren<ButtonDisableComponent>();
+			LogIn("ann@example.com", "pw");
+			Assert.True(Find(view, NoGamesText).activeSelf);
+			Assert.False(leaveButton.IsButtonEnabled);
+
+			Click(NewOnlineGameClicked, PlayerOnlineGamesMenu, this.host.OnlineGameView);
+			GameObject item = Items().Single();
+			Assert.Equal("ann's game", Text(item, "Button/GameNameText"));
+			Assert.Equal("2 players", Text(item, "Button/GameTotalPlayersText"));
+			Assert.Equal("24 hours per turn", Text(item, "Button/GameDurationText"));
+			Assert.Equal("Waiting for players", Text(item, "Button/GameProgressText"));
+			Assert.False(Find(item, "Button/GamePrivate").activeSelf);
+			Assert.Equal("ann (you)", Text(item, "Button/TurnOrder/Player0"));
+			Assert.False(Find(item, "Button/TurnOrder/Player1").activeSelf);
+			Assert.True(leaveButton.IsButtonEnabled);
+
+			Click(BackClicked, MainMenu);
+			LogIn("bob@example.com", "pw");
+			Click(JoinOnlineGameClicked, JoinOnlineGameMenu, this.host.JoinOnlineGameView);
+			this.host.ClickGame(0);
+			this.host.Run(1f);
+			Assert.Equal(PlayerOnlineGamesMenu, this.host.Presenter.State);
+			Assert.Equal(new GenericPopupController[] { this.host.OnlineGameView }, this.host.ShownViews);
+			item = Items().Single();
+			Assert.Equal("Canal era", Text(item, "Button/GameEraText"));
+			Assert.Equal("Round 1 of 10", Text(item, "Button/GameProgressText"));
+			Assert.Equal("bob (you)", Text(item, "Button/TurnOrder/Player1"));
+			Assert.Equal(GameUIProperties.GreenTextColor, Find(item, "Button/TurnOrder/Player0").GetComponent<tk2dTextMesh>().color);
+
+			Click(LeaveOnlineGameClicked, LeaveOnlineGameMenu, this.host.OnlineGameView);
+			this.host.ClickGame(0);
+			this.host.Run(1f);
+			Assert.Empty(BrassBackend.Instance.GetPlayerGames());
+			Assert.Empty(Items());
+			Assert.True(Find(view, NoGamesText).activeSelf);
+			Assert.False(leaveButton.IsButtonEnabled);
+		}
+
+		[Fact]
+		public void OpenedGameReplaysItsActionsAndStoresTheLocalPlayersNext()
+		{
+			BrassBackend backend = BrassBackend.Instance;
+			backend.Login("ann@example.com", "pw");
+			int id = backend.CreateGame("Duel", 2, 24, false, 9).Id;
+			backend.Login("bob@example.com", "pw");
+			backend.JoinGame(id);
+
+			LogIn("ann@example.com", "pw");
+			this.host.ClickGame(0);
+			Assert.Equal(GameLogic.GameType.NETWORK_GAME, GameLogic.TypeOfGame);
+			Assert.Equal(id, GameLogic.OnlineGame.Id);
+			Player ann = GameLogic.CurrentPlayer();
+			string card = ann.Cards[0].UnityID;
+			Assert.True(new PassAction(ann.Cards[0], ann).Execute());
+			this.host.Run(0.1f);
+			Assert.Single(backend.GetGame(id).Actions);
+			Assert.Equal("bob", backend.GetGame(id).CurrentPlayer.PlayerName);
+
+			Click(BackClicked, MainMenu);
+			LogIn("bob@example.com", "pw");
+			this.host.ClickGame(0);
+			GameState gs = GameState.Instance;
+			Assert.Single(gs.ActionsExecuted);
+			Assert.DoesNotContain(card, gs.Players[0].Cards.Select(c => c.UnityID));
+			Assert.Same(gs.Players[1], GameLogic.CurrentPlayer());
+		}
+
+		void Click(MainMenuTrigger trigger, MainMenuState state, params GenericPopupController[] shown)
+		{
+			this.host.Presenter.Fire(trigger);
+			this.host.Run(1f);
+			Assert.Equal(state, this.host.Presenter.State);
+			Assert.Equal(shown, this.host.ShownViews);
+		}
+
+		void LogIn(string email, string password)
+		{
+			Click(OnlineGameClicked, LoginMenu, this.host.LoginView);
+			this.host.Login(email, password);
+			this.host.Run(1f);
+		}
+
+		GameObject[] Items()
+		{
+			return this.host.OnlineGameView.GetComponentsInChildren<OnlineGameListItemController>().Select(i => i.gameObject).ToArray();
+		}
+
+		static GameObject Find(GameObject parent, string path)
+		{
+			return parent.transform.Find(path).gameObject;
+		}
+
+		static string Text(GameObject parent, string path)
+		{
+			return Find(parent, path).GetComponent<tk2dTextMesh>().text;
+		}
+	}
+}
