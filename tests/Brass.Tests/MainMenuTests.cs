@@ -111,10 +111,10 @@ namespace Brass.Tests
 		public void GamesAreListedCreatedJoinedAndLeft()
 		{
 			GameObject view = this.host.OnlineGameView.gameObject;
-			ButtonDisableComponent leaveButton = view.GetComponentInChildren<ButtonDisableComponent>();
+			tk2dBaseSprite leaveButton = view.GetComponentInChildren<ButtonDisableComponent>().GetComponent<tk2dBaseSprite>();
 			LogIn("ann@example.com", "pw");
 			Assert.True(Find(view, NoGamesText).activeSelf);
-			Assert.False(leaveButton.IsButtonEnabled);
+			Assert.NotEqual(GameUIProperties.NormalColor, leaveButton.color);
 
 			Click(NewOnlineGameClicked, PlayerOnlineGamesMenu, this.host.OnlineGameView);
 			GameObject item = Items().Single();
@@ -125,7 +125,7 @@ namespace Brass.Tests
 			Assert.False(Find(item, "Button/GamePrivate").activeSelf);
 			Assert.Equal("ann (you)", Text(item, "Button/TurnOrder/Player0"));
 			Assert.False(Find(item, "Button/TurnOrder/Player1").activeSelf);
-			Assert.True(leaveButton.IsButtonEnabled);
+			Assert.Equal(GameUIProperties.NormalColor, leaveButton.color);
 
 			Click(BackClicked, MainMenu);
 			LogIn("bob@example.com", "pw");
@@ -146,7 +146,7 @@ namespace Brass.Tests
 			Assert.Empty(BrassBackend.Instance.GetPlayerGames());
 			Assert.Empty(Items());
 			Assert.True(Find(view, NoGamesText).activeSelf);
-			Assert.False(leaveButton.IsButtonEnabled);
+			Assert.NotEqual(GameUIProperties.NormalColor, leaveButton.color);
 		}
 
 		[Fact]

@@ -27,11 +27,6 @@ namespace DalraRel
 
 		#region Public Methods
 
-		/// <summary>
-		/// Whether the button takes clicks.
-		/// </summary>
-		public bool IsButtonEnabled { get; private set; } = true;
-
 		public void DisableButton()
 		{
 			EnableButton(false);
@@ -43,7 +38,6 @@ namespace DalraRel
 		/// <param name="enable">Whether the button takes clicks.</param>
 		public void EnableButton(bool enable)
 		{
-			this.IsButtonEnabled = enable;
 			this.UIItem.SendMessageOnClickMethodName = enable ? this.clickMethodName : string.Empty;
 			this.Sprite.color = enable ? GameUIProperties.NormalColor : DisabledColor;
 		}
