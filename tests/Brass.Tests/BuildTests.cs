@@ -137,10 +137,10 @@ namespace Brass.Tests
 			gs.CoalDemand = 3;
 			CoalMine mine = (CoalMine)p.GetTopBuilding(typeof(CoalMine));
 			Assert.True(Build(Town("Rochdale"), mine, Slot("Rochdale", 1)));
-			Assert.Equal(30 - 5 + 4, p.Cash);
+			Assert.Equal(30 - 5 + 3, p.Cash);
 			Assert.Equal(1, gs.CoalDemand);
 			Assert.True(mine.flipped);
-			Assert.Contains("CoalTransported " + mine + " " + Slot("Yorkshire", 0) + " 2 4", rec.Log);
+			Assert.Contains("CoalTransported " + mine + " " + Slot("Yorkshire", 0) + " 2 3", rec.Log);
 			p = other;
 			Assert.True(Build(Town("Blackburn"), p.GetTopBuilding(typeof(CoalMine)), Slot("Blackburn", 2)));
 			Assert.Equal(1, gs.CoalDemand);
@@ -153,11 +153,11 @@ namespace Brass.Tests
 			CoalMine mine = Place<CoalMine>(other, "Bolton", 1);
 			IronWorks works = (IronWorks)p.GetTopBuilding(typeof(IronWorks));
 			Assert.True(Build(Town("Bolton"), works, Slot("Bolton", 2), null, mine));
-			Assert.Equal(30 - 5 + 5, p.Cash);
+			Assert.Equal(30 - 5 + 4, p.Cash);
 			Assert.Equal(0, gs.IronDemand);
 			Assert.Equal(1, works.AvailableIron);
 			Assert.False(works.flipped);
-			Assert.Contains("IronTransported " + works + "  3 5", rec.Log);
+			Assert.Contains("IronTransported " + works + "  3 4", rec.Log);
 		}
 
 		[Fact]

@@ -164,11 +164,17 @@ namespace Brass.Tests
 			Assert.Equal(id, GameLogic.OnlineGame.Id);
 			Player ann = GameLogic.CurrentPlayer();
 			string card = ann.Cards[0].UnityID;
-			Assert.True(new PassAction(ann.Cards[0], ann).Execute());
+			Assert.True(new TakeLoanAction(ann.Cards[0], ann, 10).Execute());
 			this.host.Run(0.1f);
 			Assert.Single(backend.GetGame(id).Actions);
 			Assert.Equal("bob", backend.GetGame(id).CurrentPlayer.PlayerName);
+			Assert.Equal(10, World.Instance.NativeMobile.GetAchievementProgress("TAKE_LOANS_10"), 3);
 
+			// Opened again, the stored loan is replayed but not counted again.
+			Click(BackClicked, MainMenu);
+			LogIn("ann@example.com", "pw");
+			this.host.ClickGame(0);
+			Assert.Equal(10, World.Instance.NativeMobile.GetAchievementProgress("TAKE_LOANS_10"), 3);
 			Click(BackClicked, MainMenu);
 			LogIn("bob@example.com", "pw");
 			this.host.ClickGame(0);

@@ -35,10 +35,10 @@ namespace Brass.Tests
 				Assert.True(new BuildAction(card, p, mine, slot, null, null).Execute());
 				Assert.Equal(new[] { card }, catcher.DiscardedCards);
 				Assert.Equal((mine, slot), (catcher.Building, catcher.BuildingSlot));
-				Assert.Equal((true, 2, 3, slot, Slot("Yorkshire", 0)), (catcher.DidResupplyCoal, catcher.ResupplyAmount,
+				Assert.Equal((true, 2, 2, slot, Slot("Yorkshire", 0)), (catcher.DidResupplyCoal, catcher.ResupplyAmount,
 					catcher.ResupplyCashEarned, catcher.ResupplySource, catcher.ResupplyDestination));
 				Assert.Equal(new[] { mine }, catcher.FlippedBuildings);
-				Assert.Equal(new[] { -5, 28 }, new[] { catcher.CashChanged, catcher.Cash });
+				Assert.Equal(new[] { -5, 27 }, new[] { catcher.CashChanged, catcher.Cash });
 
 				Pass();
 				Assert.Null(catcher.Building);
@@ -76,6 +76,9 @@ namespace Brass.Tests
 			try
 			{
 				gs.Actions = 5;
+				// A chain of sales after another action of the turn counts from its own first sale.
+				Assert.True(new TakeLoanAction(p.Cards[0], p, 10).Execute());
+				Assert.Equal(10, mobile.GetAchievementProgress("TAKE_LOANS_10"), 3);
 				Assert.True(new SellCottonAction(p.Cards[0], p, mills[0], ports[0], false).Execute());
 				Assert.True(new SellCottonAction(null, p, mills[1], ports[1], false).Execute());
 				Assert.Equal(0, mobile.GetAchievementProgress("CHAIN_SELL_COTTON_3"));
@@ -87,8 +90,6 @@ namespace Brass.Tests
 				Card card = Give(p, new RegionCard(gs.GetRegion("Rochdale"), 9));
 				Assert.True(new BuildAction(card, p, p.GetTopBuilding(typeof(CoalMine)), Slot("Rochdale", 1), null, null).Execute());
 				Assert.Equal(4, mobile.GetAchievementProgress("BUILD_25"));
-				Assert.True(new TakeLoanAction(p.Cards[0], p, 10).Execute());
-				Assert.Equal(10, mobile.GetAchievementProgress("TAKE_LOANS_10"), 3);
 				p.ConnectionTokens = 1;
 				Assert.True(new BuildLinkAction(p.Cards[0], p, gs.GetRegion("Lancaster"), gs.GetRegion("Preston"), null).Execute());
 				Assert.Equal(100, mobile.GetAchievementProgress("BUILD_ALL_CANALS"));

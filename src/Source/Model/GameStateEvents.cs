@@ -14,6 +14,10 @@ namespace BrassInternals {
 
 		static readonly List<GameStateObserver> observers = new List<GameStateObserver>();
 
+		// Between ActionStarted and ActionFinished; an ActionsChanged raised then is handed on after ActionFinished.
+		static bool actionRunning;
+		static bool actionsChangedWhileRunning;
+
 		public static void AddObserver(GameStateObserver observer) {
 			if (!observers.Contains(observer)) {
 				observers.Add(observer);
@@ -82,6 +86,7 @@ namespace BrassInternals {
 		}
 
 		public static void OnActionStarted(Action action) {
+			actionRunning = true;
 			foreach (GameStateObserver o in observers.ToArray()) {
 				o.ActionStarted(action);
 			}
@@ -91,12 +96,21 @@ namespace BrassInternals {
 			foreach (GameStateObserver o in observers.ToArray()) {
 				o.ActionFinished(action);
 			}
+			actionRunning = false;
+			if (actionsChangedWhileRunning) {
+				actionsChangedWhileRunning = false;
+				OnActionsChanged();
+			}
 			if (ActionFinished != null) {
 				ActionFinished(action);
 			}
 		}
 
 		public static void OnActionsChanged() {
+			if (actionRunning) {
+				actionsChangedWhileRunning = true;
+				return;
+			}
 			foreach (GameStateObserver o in observers.ToArray()) {
 				o.ActionsChanged();
 			}

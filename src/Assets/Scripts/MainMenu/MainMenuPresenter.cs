@@ -451,12 +451,18 @@ namespace DalraRel
 				actionQueue.Enqueue(action);
 			}
 
+			// The moves were heard when they were played: no observer hears of them again.
+			GameStateObserver[] observers = GameStateEvents.RemoveAllObservers();
 			this.replayingActions = true;
 			for (Action action = actionQueue.Dequeue(); action != null; action = actionQueue.Dequeue())
 			{
 				action.Execute();
 			}
 			this.replayingActions = false;
+			foreach (GameStateObserver observer in observers)
+			{
+				GameStateEvents.AddObserver(observer);
+			}
 		}
 
 		/// <summary>

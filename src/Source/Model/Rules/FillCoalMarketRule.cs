@@ -37,8 +37,8 @@ namespace BrassInternals {
 			int amount = 0;
 			int cash = 0;
 			while (mine.HasCoal && gs.CoalDemand > 0) {
-				cash += gs.CoalPrice;
 				gs.CoalDemand--;
+				cash += gs.CoalPrice;
 				((ICoalSourceInternal)mine).BurnCoal();
 				amount++;
 			}

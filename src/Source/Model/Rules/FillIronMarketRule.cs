@@ -19,8 +19,8 @@ namespace BrassInternals {
 			int amount = 0;
 			int cash = 0;
 			while (ironWorks.HasIron && gs.IronDemand > 0) {
-				cash += gs.IronPrice;
 				gs.IronDemand--;
+				cash += gs.IronPrice;
 				((IIronSourceInternal)ironWorks).BurnIron();
 				amount++;
 			}
