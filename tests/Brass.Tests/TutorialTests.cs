@@ -22,56 +22,76 @@ namespace Brass.Tests
 			EngineLoop.Clear();
 		}
 
+		// The screen's reports are fired; "pass", "coal" and "era" are real actions whose game triggers the presenter catches.
 		[Theory]
 		[InlineData(1, "TutorialStarted TutorialAdvanced*5")]
-		[InlineData(3, "TutorialStarted TutorialAdvanced*3 BuildMenuOpened BuildingLocationSelected BuildingSpotSelected CardDiscarded CoalTransported ActionConfirmed TutorialAdvanced*5 DevelopmentActionStarted DevelopmentMenuOpened DevelopmentDetailsOpened IronPopoversOpened ComplexActionPopupAnimationCompleted DevelopmentMenuOpened DevelopmentDetailsOpened IronPopoversOpened ActionConfirmed NewTurnDetected")]
-		[InlineData(4, "TutorialStarted TutorialAdvanced*6 SellCottonActionStarted CardDiscarded SellCottonSourceLocationSelected SellCottonSourceSelected SellCottonDestinationLocationSelected SellCottonDestinationSelected ComplexActionPopupAnimationCompleted SellCottonActionStarted SellCottonSourceLocationSelected SellCottonSourceSelected SellCottonDestinationLocationSelected SellCottonDestinationSelected ActionConfirmed PostActionAnimationEnded NewTurnDetected")]
-		[InlineData(5, "TutorialStarted TutorialAdvanced*2 TakeLoanActionStarted CardDiscarded LoanAmountSelected ActionConfirmed PostActionAnimationEnded NewTurnDetected")]
-		[InlineData(6, "EndOfEraStarted TutorialAdvanced*3 EndOfEraSummaryClosed TutorialAdvanced EndOfEraRetireConnectionsCompleted TutorialAdvanced EndOfEraScoreForBuildingsCompleted TutorialAdvanced EndOfEraCompleted")]
-		[InlineData(7, "TutorialStarted TutorialAdvanced*3 BuildMenuOpened BuildingLocationSelected BuildingSpotSelected CardDiscarded CoalTransported ActionConfirmed FlippingDetected TutorialAdvanced NewTurnDetected")]
-		public void ChapterRunsThroughEveryStepOnItsTriggers(int chapter, string triggers)
+		[InlineData(3, "TutorialStarted TutorialAdvanced*3 BuildMenuOpened BuildingLocationSelected BuildingSpotSelected CardDiscarded CoalTransported ActionConfirmed TutorialAdvanced*5 DevelopmentActionStarted DevelopmentMenuOpened DevelopmentDetailsOpened IronPopoversOpened ComplexActionPopupAnimationCompleted DevelopmentMenuOpened DevelopmentDetailsOpened IronPopoversOpened ActionConfirmed pass")]
+		[InlineData(4, "TutorialStarted TutorialAdvanced*6 SellCottonActionStarted CardDiscarded SellCottonSourceLocationSelected SellCottonSourceSelected SellCottonDestinationLocationSelected SellCottonDestinationSelected ComplexActionPopupAnimationCompleted SellCottonActionStarted SellCottonSourceLocationSelected SellCottonSourceSelected SellCottonDestinationLocationSelected SellCottonDestinationSelected ActionConfirmed PostActionAnimationEnded pass")]
+		[InlineData(5, "TutorialStarted TutorialAdvanced*2 TakeLoanActionStarted CardDiscarded LoanAmountSelected ActionConfirmed PostActionAnimationEnded pass")]
+		[InlineData(6, "era TutorialAdvanced*3 EndOfEraSummaryClosed TutorialAdvanced EndOfEraRetireConnectionsCompleted TutorialAdvanced EndOfEraScoreForBuildingsCompleted TutorialAdvanced EndOfEraCompleted")]
+		[InlineData(7, "TutorialStarted TutorialAdvanced*3 BuildMenuOpened BuildingLocationSelected BuildingSpotSelected CardDiscarded CoalTransported ActionConfirmed coal TutorialAdvanced pass")]
+		public void ChapterRunsThroughEveryStepOnAGame(int chapter, string triggers)
 		{
+			GameLogic.StartGame(2, 1);
 			Open(chapter);
 			foreach (string t in triggers.Split(' '))
 			{
 				string[] times = t.Split('*');
-				for (int i = times.Length > 1 ? int.Parse(times[1]) : 1; i > 0; i--)
+				switch (t)
 				{
-					Fire(Enum.Parse<TutorialTrigger>(times[0]));
+					case "coal":
+						// The coal mine sells its two cubes to the market and flips; the turn ends with it.
+						GameState.Instance.CoalDemand = 2;
+						Build(typeof(CoalMine), "Rochdale", 1);
+						break;
+					case "era":
+						GameState.Instance.GameTurn = GameLogic.GetTotalNumberOfTurns(2) - 1;
+						while (GameState.Instance.Period == Periods.Canal)
+						{
+							Pass();
+						}
+						break;
+					case "pass":
+						Pass();
+						break;
+					default:
+						Fire(Enum.Parse<TutorialTrigger>(times[0]), times.Length > 1 ? int.Parse(times[1]) : 1);
+						break;
 				}
+				Frames(1);
 			}
 			AssertEveryStepOf(chapter);
 		}
 
 		[Fact]
-		public void ChapterTwoRunsOnAGame()
+		public void ChapterTwoRunsOnAGameInThePlayersOrder()
 		{
 			GameLogic.StartGame(2, 1);
 			Player first = GameLogic.CurrentPlayer();
 			Open(2);
 			Fire(TutorialAdvanced, 7);
-			Fire(BuildMenuOpened, BuildingLocationSelected, BuildingSpotSelected);
+			Fire(BuildMenuOpened, BuildingLocationSelected, BuildingSpotSelected, CardDiscarded);
 			Build(typeof(CottonMill), "Lancaster", 2);
-			Frames(3);
+			Frames(1);
 			Fire(TutorialAdvanced, TutorialAdvanced, NewTurnPopupClosed, NewTurnPopupClosed);
 			Build(typeof(CottonMill), "Preston", 2);
-			Frames(3);
+			Frames(1);
 			Assert.Same(first, GameLogic.CurrentPlayer());
-			Fire(NewTurnPopupClosed, TutorialAdvanced, TutorialAdvanced, TutorialAdvanced, ConnectionMenuOpened);
 
+			Fire(NewTurnPopupClosed, TutorialAdvanced, TutorialAdvanced, TutorialAdvanced, ConnectionMenuOpened);
 			ConnectActionChecklist link = new ConnectActionChecklist(false);
 			link.GetStep<DiscardCardStep>().CardUnityID = first.Cards[0].UnityID;
+			Fire(CardDiscarded);
 			link.GetStep<SelectConnectLocationStep>().Region1UnityID = "Lancaster";
 			link.GetStep<SelectConnectLocationStep>().Region2UnityID = "Preston";
+			Fire(ConnectionLocationSelected, ConnectionSpotSelected, ActionConfirmed);
 			Assert.True(link.CreateAction().Execute());
-			// The game reports one thing a frame: the card first, then (after the screen's reports) the confirmation.
 			Frames(1);
-			Fire(ConnectionLocationSelected, ConnectionSpotSelected);
-			Frames(1);
+			Assert.Equal(TutorialState.C02S25, presenter.State);
 
-			Fire(TutorialAdvanced, TutorialAdvanced, BuildMenuOpened, BuildingLocationSelected, BuildingSpotSelected);
+			Fire(TutorialAdvanced, TutorialAdvanced, BuildMenuOpened, BuildingLocationSelected, BuildingSpotSelected, CardDiscarded, ActionConfirmed);
 			Build(typeof(Port), "Preston", 0);
-			Frames(3);
+			Frames(1);
 			AssertEveryStepOf(2);
 		}
 
@@ -101,6 +121,12 @@ namespace Brass.Tests
 			c.GetStep<SelectBuildLocationStep>().BuildingUnityID = p.GetTopBuilding(type).UnityID;
 			c.GetStep<DiscardCardStep>().CardUnityID = Give(p, new BuildingCard(type, 9)).UnityID;
 			Assert.True(c.CreateAction().Execute());
+		}
+
+		static void Pass()
+		{
+			Player p = GameLogic.CurrentPlayer();
+			Assert.True(new PassAction(p.Cards[0], p).Execute());
 		}
 
 		void Fire(TutorialTrigger trigger, int times)
@@ -134,7 +160,11 @@ namespace Brass.Tests
 			{
 				visited.Add(s);
 			}
-			if (s != TutorialState.Idle && typeof(TutorialPresenter).GetMethod(s + "Entering") != null)
+			if (s == TutorialState.Idle)
+			{
+				Assert.False(text.gameObject.activeSelf);
+			}
+			else if (typeof(TutorialPresenter).GetMethod(s + "Entering") != null)
 			{
 				Assert.True(text.gameObject.activeSelf);
 				Assert.Equal(Language.Get(s.ToString(), "Tutorial"), text.text);

@@ -6,8 +6,9 @@ namespace DalraRel
 {
     /// <summary>
     /// Runs one tutorial chapter: moves its state machine on what the player does on the game's screen
-    /// (reported through Fire) and on what the game does (caught by a GameStateEventCatcher), and shows
-    /// each step's text.
+    /// (reported through Fire: menus, locations, spots, the card discarded, the coal delivered, the action
+    /// confirmed) and on what the game does by itself (caught by a GameStateEventCatcher: flips, new turns,
+    /// the end of the era), and shows each step's text.
     /// </summary>
     public class TutorialPresenter : MonoBehaviour
     {
@@ -47,43 +48,31 @@ namespace DalraRel
                 case 7: stateMachine = TutorialStateMachine.CreateChapter07TutorialStateMachine(this); break;
             }
             GameStateEvents.AddObserver(catcher);
+            // Idle's OnEntry does not run for the state the machine starts in: the text is hidden until a step shows its own.
+            HideText();
             // Chapter 6 does not take it: it starts on EndOfEraStarted.
             Fire(TutorialTrigger.TutorialStarted);
         }
 
         /// <summary>
-        /// Fires, one a frame, the trigger of the next thing the game did, in the order an action does them.
+        /// Fires the triggers of what the game did by itself since the last frame, in the order the game does them.
         /// </summary>
         void Update()
         {
-            if (catcher.DiscardedCards.Count > 0)
+            bool flipped = catcher.IsAnotherBuildingFlipQueued();
+            bool turnEnded = catcher.DidPlayerTurnEnded;
+            bool periodEnded = catcher.DidGamePeriodEnded;
+            catcher.ResetEvents();
+            if (flipped)
             {
-                catcher.DiscardedCards.Dequeue();
-                Fire(TutorialTrigger.CardDiscarded);
-            }
-            else if (catcher.DidResupplyCoal)
-            {
-                catcher.DidResupplyCoal = false;
-                Fire(TutorialTrigger.CoalTransported);
-            }
-            else if (catcher.FinishedAction != null)
-            {
-                catcher.FinishedAction = null;
-                Fire(TutorialTrigger.ActionConfirmed);
-            }
-            else if (catcher.IsAnotherBuildingFlipQueued())
-            {
-                catcher.FlippedBuildings.Dequeue();
                 Fire(TutorialTrigger.FlippingDetected);
             }
-            else if (catcher.DidPlayerTurnEnded)
+            if (turnEnded)
             {
-                catcher.DidPlayerTurnEnded = false;
                 Fire(TutorialTrigger.NewTurnDetected);
             }
-            else if (catcher.DidGamePeriodEnded)
+            if (periodEnded)
             {
-                catcher.DidGamePeriodEnded = false;
                 Fire(TutorialTrigger.EndOfEraStarted);
             }
         }
