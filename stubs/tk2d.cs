@@ -98,12 +98,15 @@ public class tk2dTextMesh : MonoBehaviour
 
 /// <summary>
 /// A touchable item: its events are raised by SimulateClick, SimulateHoverOver and SimulateHoverOut,
-/// as a touch would. A click also sends SendMessageOnClickMethodName to sendMessageTarget, as the
-/// scene wires buttons to their handlers.
+/// as a touch would. A click (a touch and its release) also sends SendMessageOnDownMethodName, then
+/// SendMessageOnUpMethodName and SendMessageOnClickMethodName, to sendMessageTarget, as the scene
+/// wires items to their handlers.
 /// </summary>
 public class tk2dUIItem : MonoBehaviour
 {
 	public GameObject sendMessageTarget;
+	public string SendMessageOnDownMethodName = "";
+	public string SendMessageOnUpMethodName = "";
 	public string SendMessageOnClickMethodName = "";
 
 	public event Action<tk2dUIItem> OnClickUIItem;
@@ -112,13 +115,20 @@ public class tk2dUIItem : MonoBehaviour
 
 	public void SimulateClick()
 	{
+		this.Send(this.SendMessageOnDownMethodName);
+		this.Send(this.SendMessageOnUpMethodName);
 		if (this.OnClickUIItem != null)
 		{
 			this.OnClickUIItem(this);
 		}
-		if (this.sendMessageTarget != null && this.SendMessageOnClickMethodName != "")
+		this.Send(this.SendMessageOnClickMethodName);
+	}
+
+	private void Send(string methodName)
+	{
+		if (this.sendMessageTarget != null && methodName != "")
 		{
-			this.sendMessageTarget.SendMessage(this.SendMessageOnClickMethodName);
+			this.sendMessageTarget.SendMessage(methodName);
 		}
 	}
 
@@ -191,9 +201,30 @@ public class tk2dUITextInput : MonoBehaviour
 }
 
 /// <summary>
-/// An on/off switch.
+/// An on/off switch: a click on its item flips it and sends SendMessageOnToggleMethodName to
+/// sendMessageTarget.
 /// </summary>
 public class tk2dUIToggleControl : MonoBehaviour
 {
 	public bool IsOn;
+	public tk2dUIItem uiItem;
+	public GameObject sendMessageTarget;
+	public string SendMessageOnToggleMethodName = "";
+
+	private void Awake()
+	{
+		if (this.uiItem != null)
+		{
+			this.uiItem.OnClickUIItem += this.Toggle;
+		}
+	}
+
+	private void Toggle(tk2dUIItem item)
+	{
+		this.IsOn = !this.IsOn;
+		if (this.sendMessageTarget != null && this.SendMessageOnToggleMethodName != "")
+		{
+			this.sendMessageTarget.SendMessage(this.SendMessageOnToggleMethodName);
+		}
+	}
 }

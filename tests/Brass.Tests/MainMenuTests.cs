@@ -24,6 +24,7 @@ namespace Brass.Tests
 		{
 			EngineLoop.Clear();
 			BrassBackend.Instance.Clear();
+			PlayerPrefs.DeleteAll();
 			this.host = new MainMenuHost();
 			this.host.Run(1f);
 		}
@@ -35,14 +36,14 @@ namespace Brass.Tests
 		}
 
 		[Fact]
-		public void HostReachesTheMainMenuThroughSplashAndBackgroundAnimation()
+		public void HostReachesTheMainMenuAndWalksATutorialChapterToItsEnd()
 		{
 			StringWriter output = new StringWriter();
 			TextWriter console = Console.Out;
 			Console.SetOut(output);
 			try
 			{
-				Assert.Equal(0, Program.Main(new string[0]));
+				Assert.Equal(0, Program.Main(("tutorial 1" + string.Concat(Enumerable.Repeat(" TutorialAdvanced", 5))).Split(' ')));
 			}
 			finally
 			{
@@ -53,6 +54,47 @@ namespace Brass.Tests
 			Assert.Contains("from 'SplashScreen' to 'BackgroundAnimation'", output.ToString());
 			Assert.Contains("from 'BackgroundAnimation' to 'MainMenu'", output.ToString());
 			Assert.Contains("State: MainMenu", output.ToString());
+			for (int step = 1; step <= 6; step++)
+			{
+				Assert.Contains($"Tutorial: C01S0{step}: {Language.Get("C01S0" + step, "Tutorial")}", output.ToString());
+			}
+		}
+
+		[Fact]
+		public void RulebookTabShowsItsAreaAloneResetsTheOtherTabsAndShowsTheScrollbar()
+		{
+			GameObject rulebook = this.host.RulebookView.gameObject;
+			string[] tabs = { "Introduction", "Industries", "Mechanics", "Actions", "Strategy" };
+			tk2dSprite thumb = Find(rulebook, "Popup/Scrollbar/Thumb").GetComponent<tk2dSprite>();
+			Click(HelpAndTutorialMenuClicked, HelpAndTutorialMenu, this.host.HelpAndTutorialView);
+			Click(RulebookMenuClicked, RulebookMenu, this.host.RulebookView);
+			Assert.Equal(tabs.Select(t => t == "Introduction"), tabs.Select(t => Find(rulebook, "Popup/" + t).activeSelf));
+			foreach (string tab in tabs.Reverse())
+			{
+				Find(rulebook, "Popup/" + tab).GetComponent<tk2dUIScrollableArea>().Value = 0.5f;
+				this.host.Run(2f);
+				Assert.Equal(0f, thumb.color.a);
+				Assert.True(this.host.Click(tab));
+				this.host.Run(0.5f);
+				Assert.Equal(1f, thumb.color.a);
+				Assert.Equal(0f, Find(rulebook, "Popup/" + tab).GetComponent<tk2dUIScrollableArea>().Value);
+				Assert.Equal(tabs.Select(t => t == tab), tabs.Select(t => Find(rulebook, "Popup/" + t).activeSelf));
+				Assert.Equal(tabs.Select(t => t == tab), tabs.Select(t => Find(rulebook, "Popup/Tabs/" + t + "/Down").activeSelf));
+			}
+		}
+
+		[Fact]
+		public void SettingsSoundSwitchTurnsTheSoundOffAndOn()
+		{
+			GameObject settings = this.host.SettingsView.gameObject;
+			Click(SettingsMenuClicked, SettingsMenu, this.host.SettingsView);
+			Assert.True(this.host.Click("SoundToggle"));
+			Assert.Equal("Off", Text(settings, "Popup/Sound/SoundOnOff"));
+			Assert.False(World.Instance.AudioController.IsSoundEnabled());
+			Assert.False(Find(settings, "Popup/Sound/SoundToggle").GetComponent<tk2dUIToggleControl>().IsOn);
+			Assert.True(this.host.Click("SoundToggle"));
+			Assert.Equal("On", Text(settings, "Popup/Sound/SoundOnOff"));
+			Assert.True(World.Instance.AudioController.IsSoundEnabled());
 		}
 
 		[Fact]
@@ -182,6 +224,15 @@ namespace Brass.Tests
 			Assert.Single(gs.ActionsExecuted);
 			Assert.DoesNotContain(card, gs.Players[0].Cards.Select(c => c.UnityID));
 			Assert.Same(gs.Players[1], GameLogic.CurrentPlayer());
+
+			// Bob's pass, played as the screen plays it, is stored and replayed when Ann opens the game.
+			Assert.True(this.host.Pass());
+			this.host.Run(0.1f);
+			Assert.Equal(2, backend.GetGame(id).Actions.Count);
+			Click(BackClicked, MainMenu);
+			LogIn("ann@example.com", "pw");
+			this.host.ClickGame(0);
+			Assert.Equal(2, GameState.Instance.ActionsExecuted.Count);
 		}
 
 		void Click(MainMenuTrigger trigger, MainMenuState state, params GenericPopupController[] shown)

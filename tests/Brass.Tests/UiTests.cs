@@ -149,29 +149,24 @@ namespace Brass.Tests
 		}
 
 		[Fact]
-		public void RulebookLaysOutAndSwitchesTabs()
+		public void RulebookLaysOutItsContent()
 		{
 			var r = Popup<RulebookView>();
 			GameObject g = r.gameObject;
 			string[] tabs = { "Introduction", "Industries", "Mechanics", "Actions", "Strategy" };
-			string[] clicks = { "OnOverviewClick", "OnIndustriesClick", "OnSetupClick", "OnGameplayClick", "OnBrasspediaClick" };
 			for (int i = 0; i < 5; i++)
 			{
 				Set(r, "ScrollableArea" + tabs[i], Add<tk2dUIScrollableArea>(g, tabs[i]));
 				Set(r, tabs[i] + "ContentPrefabs", new GameObject[0]);
-				var item = Add<tk2dUIItem>(g, tabs[i] + "Button");
-				item.sendMessageTarget = g;
-				item.SendMessageOnClickMethodName = clicks[i];
-				Go(item.gameObject, "Up");
-				Go(item.gameObject, "Down");
-				Go(item.gameObject, "Highlight");
-				Set(r, tabs[i] + "Button", item.gameObject.AddComponent<ButtonDownPressComponent>());
+				GameObject button = Go(g, tabs[i] + "Button");
+				Go(button, "Up");
+				Go(button, "Down");
+				Go(button, "Highlight");
+				Set(r, tabs[i] + "Button", button.AddComponent<ButtonDownPressComponent>());
 			}
 			Add<tk2dTextMesh>(g, "Text").text = "Two\nlines";
 			Add<tk2dSlicedSprite>(g, "Sliced").transform.localScale = new Vector3(1, 20, 1);
 			Set(r, "MechanicsContentPrefabs", new[] { Go(g, "Text"), Go(g, "Sliced"), Add<tk2dSprite>(g, "Sprite").gameObject });
-			var thumb = Add<tk2dSprite>(g, "Scrollbar/Thumb");
-			Add<SpriteFader>(g, "Scrollbar/Thumb");
 			Add<tk2dUIScrollbar>(g, "Scrollbar");
 			Set(r, "ScrollbarFader", Add<ScrollbarFader>(g, "Scrollbar"));
 			g.SetActive(true);
@@ -179,20 +174,7 @@ namespace Brass.Tests
 
 			Assert.Equal(-210f, Go(g, "Sliced").transform.localPosition.y);
 			Assert.Equal(-280f, Go(g, "Sprite").transform.localPosition.y);
-			for (int i = 0; i < 5; i++)
-			{
-				Get<tk2dUIScrollableArea>(g, tabs[i]).Value = 0.5f;
-				Step(40);
-				Get<tk2dUIItem>(g, tabs[i] + "Button").SimulateClick();
-				Step(10);
-				Assert.Equal(1f, thumb.color.a);
-				Assert.Equal(0f, Get<tk2dUIScrollableArea>(g, tabs[i]).Value);
-				for (int j = 0; j < 5; j++)
-				{
-					Assert.Equal(i == j, Go(g, tabs[j]).activeSelf);
-					Assert.Equal(i == j, Go(g, tabs[j] + "Button/Down").activeSelf);
-				}
-			}
+			Assert.True(Go(g, "IntroductionButton/Down").activeSelf);
 		}
 
 		static void Container(GameObject parent, string name)
