@@ -124,14 +124,6 @@ public class tk2dUIItem : MonoBehaviour
 		this.Send(this.SendMessageOnClickMethodName);
 	}
 
-	private void Send(string methodName)
-	{
-		if (this.sendMessageTarget != null && methodName != "")
-		{
-			this.sendMessageTarget.SendMessage(methodName);
-		}
-	}
-
 	public void SimulateHoverOver()
 	{
 		if (this.OnHoverOverUIItem != null)
@@ -145,6 +137,14 @@ public class tk2dUIItem : MonoBehaviour
 		if (this.OnHoverOutUIItem != null)
 		{
 			this.OnHoverOutUIItem(this);
+		}
+	}
+
+	private void Send(string methodName)
+	{
+		if (this.sendMessageTarget != null && methodName != "")
+		{
+			this.sendMessageTarget.SendMessage(methodName);
 		}
 	}
 }
