@@ -110,8 +110,11 @@ namespace Brass.Tests
 			}
 		}
 
-		[Fact]
-		public void GameEndSubmitsTheScoreAndWins()
+		// Seat 0 wins: a loser who took no loans wins nothing.
+		[Theory]
+		[InlineData(0, 11, 100)]
+		[InlineData(1, 3, 0)]
+		public void GameEndSubmitsTheScoreAndWins(int loggedSeat, int score, int winProgress)
 		{
 			gs.Period = Periods.Rail;
 			gs.GameTurn = GameLogic.GetTotalNumberOfTurns(2) - 1;
@@ -120,7 +123,7 @@ namespace Brass.Tests
 			gs.Players[0].IncomeTrackPosition = 30;
 			BrassNetworkPlayer[] seats = { new BrassNetworkPlayer { PlayerId = 5 }, new BrassNetworkPlayer { PlayerId = 7 } };
 			GameLogic.TypeOfGame = GameLogic.GameType.NETWORK_GAME;
-			GameLogic.OnlineGame = new OnlineGame { Players = seats, LoggedPlayer = seats[0] };
+			GameLogic.OnlineGame = new OnlineGame { Players = seats, LoggedPlayer = seats[loggedSeat] };
 			GameObject host = new GameObject("World");
 			NativeMobile mobile = host.AddComponent<World>().NativeMobile;
 			try
@@ -129,10 +132,11 @@ namespace Brass.Tests
 				{
 					Pass();
 				}
-				Assert.Equal(11, mobile.BestScores["2_PLAYERS_GAME"]);
-				foreach (string id in new[] { "WIN_ONLINE_1", "PLAY_ONLINE", "WIN_WITH_HIGHEST_MONEY", "WIN_WITH_HIGHEST_INCOME", "WIN_WITH_NO_LOANS" })
+				Assert.Equal(score, mobile.BestScores["2_PLAYERS_GAME"]);
+				Assert.Equal(100, mobile.GetAchievementProgress("PLAY_ONLINE"));
+				foreach (string id in new[] { "WIN_ONLINE_1", "WIN_WITH_HIGHEST_MONEY", "WIN_WITH_HIGHEST_INCOME", "WIN_WITH_NO_LOANS" })
 				{
-					Assert.Equal(100, mobile.GetAchievementProgress(id));
+					Assert.Equal(winProgress, mobile.GetAchievementProgress(id));
 				}
 			}
 			finally

@@ -97,6 +97,18 @@ namespace Brass.Tests
 			Step();
 			Assert.True(canceled);
 			Assert.Equal(0f, popup.localScale.x);
+			// Hidden while aside, it shows in the centre and slides aside again.
+			p.ShowPopup();
+			Step();
+			p.SlideToLeft();
+			Step();
+			p.HidePopup();
+			p.ShowPopup();
+			Step();
+			p.SlideToLeft();
+			Step();
+			Assert.Equal(-1100f, popup.localPosition.x);
+			p.HidePopup();
 
 			p.ShowPopupBySlidingFromRight();
 			Step();
@@ -108,7 +120,7 @@ namespace Brass.Tests
 			p.HidePopupBySlidingToRight();
 			Step();
 			Assert.Equal(1100f, popup.localPosition.x);
-			Assert.Equal(3, shown);
+			Assert.Equal(5, shown);
 
 			typeof(GenericPopupController).GetMethod("SetTitle", BindingFlags.Instance | BindingFlags.NonPublic)
 				.Invoke(p, new object[] { "Rules of Brass, Lancashire" });

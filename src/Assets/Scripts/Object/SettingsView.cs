@@ -36,7 +36,7 @@ namespace DalraRel
 		
 		public override void ShowPopup()
 		{
-		    ShowPopup(new Vector3(-300f, -290f, 0f));
+		    ShowPopup(defaultStartLocation);
 		}
 		
 		public void ShowPopup(Vector3 startLocation)

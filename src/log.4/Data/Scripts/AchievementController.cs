@@ -159,7 +159,7 @@ namespace DalraRel
 								break;
 							}
 						}
-						if (!usedLoans)
+						if (!usedLoans && currentPlayer == winner)
 						{
 							AdvanceWinWithNoLoans();
 						}

@@ -49,7 +49,7 @@ namespace DalraRel {
                         this.IndustriesButton.GetComponentInChildren<DelayedPointerAnimation>().StartDelayedPointerAnimation();
                     }
                 } else {
-                    if (!this.IsIndustriesSummaryVisible && !HOTween.IsTweening(this.gameObject.transform)) {
+                    if (!this.IsIndustriesSummaryVisible) {
                         this.IndustriesButton.GetComponentInChildren<ButtonHighlightComponent>().StopBlinking();
                         this.IndustriesButton.GetComponentInChildren<DelayedPointerAnimation>().StopDelayedPointerAnimation();
                     }

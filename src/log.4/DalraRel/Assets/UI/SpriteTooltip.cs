@@ -44,7 +44,10 @@ namespace DalraRel
 			
 			if (EnlargeGameObject)
 			{
-				originalGameObjectScale = go.transform.localScale;
+				if (!HOTween.IsTweening(go.transform))
+				{
+					originalGameObjectScale = go.transform.localScale;
+				}
 				var parms = new TweenParms().Prop("localScale", go.transform.localScale * 1.1f)
 					.Ease(EaseType.EaseInOutQuad);
 				HOTween.To(go.transform, GameUIProperties.HoverColorTime, parms);

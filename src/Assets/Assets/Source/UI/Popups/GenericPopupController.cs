@@ -270,6 +270,8 @@ namespace DalraRel
 		protected virtual void HidePopupComplete()
 		{
 			this.IsPopupVisible = false;
+			this.IsOnLeft = false;
+			this.IsOnRight = false;
 			StartLocation = new Vector3(0, 0, this.Popup.transform.position.z);
 			this.CloseComplete(wasCanceled);
 		}
