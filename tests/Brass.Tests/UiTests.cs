@@ -97,6 +97,7 @@ namespace Brass.Tests
 			Step();
 			Assert.True(canceled);
 			Assert.Equal(0f, popup.localScale.x);
+
 			// Hidden while aside, it shows in the centre and slides aside again.
 			p.ShowPopup();
 			Step();
