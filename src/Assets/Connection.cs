@@ -8,9 +8,9 @@ namespace BrassInternals {
 
 public static class ConnectionTypes {
 	public static readonly int
-		Channel         = 1,
+		Canal           = 1,
 		Rail            = 2,
-		ChannelOrRail   = 3,
+		CanalOrRail     = 3,
 		Border          = 7,
 		BirkenheadFerry = 8
 			;
@@ -19,9 +19,9 @@ public static class ConnectionTypes {
 public class Connection : IXmlSerializable, IUnityObject {
 
 	/// <summary>
-	/// Stores the list of routes for each region along channel only or rail only routes.
+	/// Stores the list of routes for each region along canal only or rail only routes.
 	/// </summary>
-	public static Dictionary<Region, List<Region>[]> allChannelRoutes;
+	public static Dictionary<Region, List<Region>[]> allCanalRoutes;
 	public static Dictionary<Region, List<Region>[]> allRailRoutes;
 	public static Dictionary<Region, List<Region>[]> currentRoutes;
 
@@ -105,13 +105,13 @@ public class Connection : IXmlSerializable, IUnityObject {
 	}
 
 	public static void InitRoutes() {
-		allChannelRoutes = new Dictionary<Region, List<Region>[]>();
+		allCanalRoutes = new Dictionary<Region, List<Region>[]>();
 		allRailRoutes = new Dictionary<Region, List<Region>[]>();
 		currentRoutes = new Dictionary<Region, List<Region>[]>();
 		foreach (Region r in GameState.Instance.Regions) {
-			allChannelRoutes[r] = CreateRoutes(r, ConnectionTypes.Channel, false);
+			allCanalRoutes[r] = CreateRoutes(r, ConnectionTypes.Canal, false);
 			allRailRoutes[r] = CreateRoutes(r, ConnectionTypes.Rail, false);
-			currentRoutes[r] = CreateRoutes(r, ConnectionTypes.ChannelOrRail, true);
+			currentRoutes[r] = CreateRoutes(r, ConnectionTypes.CanalOrRail, true);
 		}
 	}
 
@@ -119,7 +119,7 @@ public class Connection : IXmlSerializable, IUnityObject {
 		currentRoutes = new Dictionary<Region, List<Region>[]>();
 		foreach (Region r in GameState.Instance.Regions) {
 			currentRoutes[r] = CreateRoutes(r, GameState.Instance.Period == Periods.Canal 
-				? ConnectionTypes.Channel
+				? ConnectionTypes.Canal
 				: ConnectionTypes.Rail, true);
 		}
 	}

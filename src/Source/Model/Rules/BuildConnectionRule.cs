@@ -21,7 +21,7 @@ namespace BrassInternals {
 			bool rail = GameState.Instance.Period == Periods.Rail;
 			if (connection == null || connection.Owner != null || player.ConnectionTokens <= 0
 				|| connection.IsType(ConnectionTypes.Border)
-				|| !connection.IsType(rail ? ConnectionTypes.Rail : ConnectionTypes.Channel)) {
+				|| !connection.IsType(rail ? ConnectionTypes.Rail : ConnectionTypes.Canal)) {
 				return false;
 			}
 			moneyCost = rail ? 5 : 3;
