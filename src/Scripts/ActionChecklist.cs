@@ -78,12 +78,12 @@ namespace DalraRel
 			return (T)Steps[GetStepIndex(typeof(T))];
 		}
 
-		public void MarkDeliverCoalSteopAsNotNeeded()
+		public void MarkDeliverCoalStepAsNotNeeded()
 		{
 			MarkStepAsNotNeeded(typeof(DeliverCoalStep));
 		}
 
-		public void MarkTakeIronSteopAsNotNeeded()
+		public void MarkTakeIronStepAsNotNeeded()
 		{
 			MarkStepAsNotNeeded(typeof(TakeIronStep));
 		}

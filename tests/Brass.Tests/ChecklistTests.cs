@@ -31,8 +31,8 @@ namespace Brass.Tests
 			c.Init();
 			c.GetStep<SelectBuildLocationStep>().BuildingSlotUnityID = Slot("Lancaster", 2).UnityID;
 			c.GetStep<SelectBuildLocationStep>().BuildingUnityID = p.cottonMills.Peek().UnityID;
-			c.MarkDeliverCoalSteopAsNotNeeded();
-			c.MarkTakeIronSteopAsNotNeeded();
+			c.MarkDeliverCoalStepAsNotNeeded();
+			c.MarkTakeIronStepAsNotNeeded();
 			c.MarkSelectBuildLocationStepAsComplete();
 			Discard(c, Give(p, new BuildingCard(typeof(CottonMill), 9)));
 			c.MarkDiscardCardStepAsComplete();
