@@ -36,7 +36,7 @@ namespace Brass.Tests
 			Open(chapter);
 			foreach (string t in triggers.Split(' '))
 			{
-				string[] times = t.Split('*');
+				string[] parts = t.Split('*');
 				switch (t)
 				{
 					case "coal":
@@ -55,7 +55,7 @@ namespace Brass.Tests
 						Pass();
 						break;
 					default:
-						Fire(Enum.Parse<TutorialTrigger>(times[0]), times.Length > 1 ? int.Parse(times[1]) : 1);
+						Fire(Enum.Parse<TutorialTrigger>(parts[0]), parts.Length > 1 ? int.Parse(parts[1]) : 1);
 						break;
 				}
 				Frames(1);

@@ -167,7 +167,7 @@ namespace Brass.Tests
 			var r = Popup<RulebookView>();
 			GameObject g = r.gameObject;
 			string[] tabs = { "Introduction", "Industries", "Mechanics", "Actions", "Strategy" };
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < tabs.Length; i++)
 			{
 				Set(r, "ScrollableArea" + tabs[i], Add<tk2dUIScrollableArea>(g, tabs[i]));
 				Set(r, tabs[i] + "ContentPrefabs", new GameObject[0]);
