@@ -6,7 +6,7 @@ namespace BrassInternals
 		private int loanAmount;
 
 		public TakeLoanAction(Card card, Player player, int amount) : base(player) {
-			this.paramsString = this.paramsString = string.Join(",", GetUnityId(card), amount.ToString());
+			this.paramsString = string.Join(",", GetUnityId(card), amount.ToString());
 
 			MakeRules(card, amount);
 
